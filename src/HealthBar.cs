@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Colours the fill from the gradient by the slider's normalised value, so the colour follows the
+/// share of health left.
+/// </summary>
+public class HealthBar : MonoBehaviour
+{
+    Slider _healtSlider;
+    [SerializeField] Gradient _gradient;
+    [SerializeField] Image _fill;
+
+    void Start()
+    {
+        _healtSlider = gameObject.GetComponent<Slider>();
+
+        _fill.color = _gradient.Evaluate(1f);
+    }
+
+    void Update()
+    {
+        
+    }
+
+    public void SetHealth(int health)
+    {
+        _healtSlider.value = health;
+
+        // normalizedValue uses the slider's own min and max, which BattleStart sets to each side's
+        // max health.
+        _fill.color = _gradient.Evaluate(_healtSlider.normalizedValue);
+    }
+}
