@@ -125,7 +125,7 @@ namespace UnityEngine
 
     public class Gradient
     {
-        public GradientColorKey[] colorKeys = { new GradientColorKey(new Color(1, 1, 1), 0) };
+        public GradientColorKey[] colorKeys;
 
         // Linear between the colour keys that surround the time.
         public Color Evaluate(float time)
