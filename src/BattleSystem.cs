@@ -111,7 +111,7 @@ public class BattleSystem : MonoBehaviour
             // 5.
             attackCost = (_playerAttack - _enemyDefense) / 2;
 
-            _canvas.PlayerTurnInfo(type, false, true, attackCost);
+            _canvas.PlayerTurnInfo(type, false, true, Mathf.Max(attackCost, 0));
 
         }
         // check if weakness
@@ -120,13 +120,13 @@ public class BattleSystem : MonoBehaviour
             // Attack 15 against defense 5 gives (15 - 5) * 2 = 20.
             attackCost = (_playerAttack - _enemyDefense) * 2;
 
-            _canvas.PlayerTurnInfo(type, true, false, attackCost);
+            _canvas.PlayerTurnInfo(type, true, false, Mathf.Max(attackCost, 0));
         }
         else // regular joke
         {
             attackCost = (_playerAttack - _enemyDefense);
 
-            _canvas.PlayerTurnInfo(type, false, false, attackCost);
+            _canvas.PlayerTurnInfo(type, false, false, Mathf.Max(attackCost, 0));
         }
 
         // make sure no negative attackCost
@@ -202,13 +202,13 @@ public class BattleSystem : MonoBehaviour
         {
             attackCost = (_enemyAttack - _playerDefense) * 2;
 
-            _canvas.EnemyTurnInfo(type, true, attackCost);
+            _canvas.EnemyTurnInfo(type, true, Mathf.Max(attackCost, 0));
         }
         else
         {
             attackCost = (_enemyAttack - _playerDefense);
 
-            _canvas.EnemyTurnInfo(type, false, attackCost);
+            _canvas.EnemyTurnInfo(type, false, Mathf.Max(attackCost, 0));
         }
 
         if (attackCost < 0) attackCost = 0;

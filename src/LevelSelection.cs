@@ -40,9 +40,9 @@ public class LevelSelection : MonoBehaviour
         _statManager = GameObject.FindWithTag("StatManager").GetComponent<PlayerStatManager>();
         _statManager.GetStats(out playerLevel, out experience, out experienceNeeded, out playerHealth, out playerCurrent, out playerAttack, out playerDefense, out playerWeaknesses);
 
-        // The maximum is the current experience plus what is still needed, so the bar fills as
-        // experience approaches the next level.
-        _expSlider.maxValue = experience + experienceNeeded;
+        // The maximum is the experience needed for the level, so the bar fills as experience
+        // approaches the next level.
+        _expSlider.maxValue = experienceNeeded;
         _expSlider.value = experience;
 
         _levelStat.text = playerLevel.ToString();

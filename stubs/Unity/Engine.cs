@@ -151,6 +151,11 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
     }
 
+    public static class Mathf
+    {
+        public static int Max(int a, int b) => System.Math.Max(a, b);
+    }
+
     public enum KeyCode { Escape }
 
     public static class Input
