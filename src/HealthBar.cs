@@ -7,13 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class HealthBar : MonoBehaviour
 {
-    Slider _healtSlider;
+    Slider _healthSlider;
     [SerializeField] Gradient _gradient;
     [SerializeField] Image _fill;
 
     void Start()
     {
-        _healtSlider = gameObject.GetComponent<Slider>();
+        _healthSlider = gameObject.GetComponent<Slider>();
 
         _fill.color = _gradient.Evaluate(1f);
     }
@@ -25,10 +25,10 @@ public class HealthBar : MonoBehaviour
 
     public void SetHealth(int health)
     {
-        _healtSlider.value = health;
+        _healthSlider.value = health;
 
         // normalizedValue uses the slider's own min and max, which BattleStart sets to each side's
         // max health.
-        _fill.color = _gradient.Evaluate(_healtSlider.normalizedValue);
+        _fill.color = _gradient.Evaluate(_healthSlider.normalizedValue);
     }
 }
