@@ -54,15 +54,15 @@ public class UIManager : MonoBehaviour
 
     #region TurnEvents
     // Makes the health bars full before the battle starts
-    public void BattleStart(int _playerMax, int _playerCurr, int _enemyMax, int _enemyCurr)
+    public void BattleStart(int playerMax, int playerCurr, int enemyMax, int enemyCurr)
     {
         // Both bars must get their max before their value, since the slider clamps the value to
         // its current max.
-        _playerHealthBar.GetComponent<Slider>().maxValue = _playerMax;
-        _playerHealthBar.GetComponent<Slider>().value = _playerCurr;
+        _playerHealthBar.GetComponent<Slider>().maxValue = playerMax;
+        _playerHealthBar.GetComponent<Slider>().value = playerCurr;
 
-        _enemyHealthBar.GetComponent<Slider>().maxValue = _enemyMax;
-        _enemyHealthBar.GetComponent<Slider>().value = _enemyCurr;
+        _enemyHealthBar.GetComponent<Slider>().maxValue = enemyMax;
+        _enemyHealthBar.GetComponent<Slider>().value = enemyCurr;
 
         StartCoroutine(BattleStartCoroutine());
     }
