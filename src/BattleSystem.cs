@@ -102,37 +102,37 @@ public class BattleSystem : MonoBehaviour
         // player's turn.
         _playerAnimator.SetTrigger("Talking");
 
-        int attackCost = 0;
+        int damage = 0;
 
         // check if same type 
         if (type == _previousJoke) // same type, very low damage
         {
             // Integer division truncates toward zero; attack 15 against defense 4 gives 11 / 2 =
             // 5.
-            attackCost = (_playerAttack - _enemyDefense) / 2;
+            damage = (_playerAttack - _enemyDefense) / 2;
 
-            _canvas.PlayerTurnInfo(type, false, true, Mathf.Max(attackCost, 0));
+            _canvas.PlayerTurnInfo(type, false, true, Mathf.Max(damage, 0));
 
         }
         // check if weakness
         else if (_enemyWeaknesses.Contains(type))
         {
             // Attack 15 against defense 5 gives (15 - 5) * 2 = 20.
-            attackCost = (_playerAttack - _enemyDefense) * 2;
+            damage = (_playerAttack - _enemyDefense) * 2;
 
-            _canvas.PlayerTurnInfo(type, true, false, Mathf.Max(attackCost, 0));
+            _canvas.PlayerTurnInfo(type, true, false, Mathf.Max(damage, 0));
         }
         else // regular joke
         {
-            attackCost = (_playerAttack - _enemyDefense);
+            damage = (_playerAttack - _enemyDefense);
 
-            _canvas.PlayerTurnInfo(type, false, false, Mathf.Max(attackCost, 0));
+            _canvas.PlayerTurnInfo(type, false, false, Mathf.Max(damage, 0));
         }
 
-        // make sure no negative attackCost
-        if (attackCost < 0) attackCost = 0;
+        // make sure no negative damage
+        if (damage < 0) damage = 0;
 
-        _enemyCurrent -= attackCost;
+        _enemyCurrent -= damage;
         // Stored for every kind, so only back-to-back repeats are halved; any other kind in
         // between clears the penalty.
         _previousJoke = type;
@@ -195,25 +195,25 @@ public class BattleSystem : MonoBehaviour
     {
         _enemyAnimator.SetTrigger("Talking");
 
-        int attackCost = 0;
+        int damage = 0;
 
         // check if weakness
         if (_playerWeaknesses.Contains(type))
         {
-            attackCost = (_enemyAttack - _playerDefense) * 2;
+            damage = (_enemyAttack - _playerDefense) * 2;
 
-            _canvas.EnemyTurnInfo(type, true, Mathf.Max(attackCost, 0));
+            _canvas.EnemyTurnInfo(type, true, Mathf.Max(damage, 0));
         }
         else
         {
-            attackCost = (_enemyAttack - _playerDefense);
+            damage = (_enemyAttack - _playerDefense);
 
-            _canvas.EnemyTurnInfo(type, false, Mathf.Max(attackCost, 0));
+            _canvas.EnemyTurnInfo(type, false, Mathf.Max(damage, 0));
         }
 
-        if (attackCost < 0) attackCost = 0;
+        if (damage < 0) damage = 0;
 
-        _playerCurrent -= attackCost;
+        _playerCurrent -= damage;
 
         _canvas.UpdatePlayerHealth(_playerCurrent);
 
